@@ -92,10 +92,9 @@ namespace ConsoleConfiguratorFromCSV {
                             writer.WriteLine("!");
                             writer.WriteLine("fdp run");
                             writer.WriteLine("!");
-                            // int.Parse throws on an empty or non-numeric port count and ends the
-                            // whole run, leaving earlier files written and this file partly
-                            // written.
-                            int end = int.Parse(values[12]);
+                            // An empty or non-numeric port count counts as zero, so the file is
+                            // finished and later rows are still written.
+                            int.TryParse(values[12], out int end);
                             // Access ports are numbered from 1 up to the count inclusive; a count
                             // of 24 writes ethernet 1/1/1 to 1/1/24, and zero or a negative count
                             // writes none.
@@ -147,6 +146,7 @@ namespace ConsoleConfiguratorFromCSV {
                     }
                 }
             }
+            sr.Close();
             Console.WriteLine();
             Console.WriteLine("All Configurations have been written.");
             Console.WriteLine("Press Enter to close the application.");

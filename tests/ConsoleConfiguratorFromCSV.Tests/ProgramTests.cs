@@ -8,12 +8,13 @@ namespace ConsoleConfiguratorFromCSV.Tests {
     public class ProgramTests {
         const string Header = "SwitchName,IPAddress,SubnetMask,DefaultGateway,Username,Password,SuperUserPassword,Location,Contact,DNSDomain,DNSServer,Model,AccessPorts,DefaultVLAN,VLAN1,VLANName1,VLAN2,VLANName2,VLAN3,VLANName3,VLAN4,VLANName4,VLAN5,VLANName5";
 
-        static string Row(string name, string model, int ports, string vlans) {
+        static string Row(string name, string model, string ports, string vlans) {
             return $"{name},10.1.1.2,/24,10.1.1.1,admin,pw,su,Hall,IT,corp.local,10.1.1.53,{model},{ports},999,{vlans}";
         }
 
-        // Runs the built program in a new folder holding configs.csv, as a user does, with
-        // standard input closed so the final ReadLine returns.
+        // Runs the built program in a new folder holding configs.csv, as a user does; once it
+        // waits for Enter, configs.csv must be free to open alone, then standard input is closed
+        // so the final ReadLine returns.
         static (string Folder, string Output) Run(params string[] lines) {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -24,8 +25,12 @@ namespace ConsoleConfiguratorFromCSV.Tests {
                 RedirectStandardOutput = true,
             };
             using (var process = Process.Start(start)) {
+                string output = "", line;
+                while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Press Enter")) {
+                    output += line + "\n";
+                }
+                File.Open(Path.Combine(folder, "configs.csv"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
                 process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);
                 return (folder, output);
@@ -35,8 +40,8 @@ namespace ConsoleConfiguratorFromCSV.Tests {
         [Fact]
         public void WritesOneConfigurationPerSwitchRow() {
             var (folder, output) = Run(Header,
-                Row("SW-A", "6610", 2, "10,Data,20,Voice,30,Printers,40,Cameras,50,Guests"),
-                Row("SW-B", "6450", 1, "10,Data,,,,,,,,"));
+                Row("SW-A", "6610", "2", "10,Data,20,Voice,30,Printers,40,Cameras,50,Guests"),
+                Row("SW-B", "6450", "1", "10,Data,,,,,,,,"));
             Assert.Contains("File: SW-A has been written.", output);
             Assert.Contains("File: SW-B has been written.", output);
             Assert.Equal(new[] { "SW-A.txt", "SW-B.txt" },
@@ -63,12 +68,14 @@ namespace ConsoleConfiguratorFromCSV.Tests {
             var (folder, _) = Run("Header,Row," + string.Join(",", Enumerable.Range(0, 22)),
                 "",
                 "Short,10.1.1.2,/24",
-                Row("SW-23", "6450", 0, ",,20,Voice,,Printers,40,,50"),
-                Row("SW-24", "6450", 0, "10,Data,20,Voice,30,Printers,40,Cameras,50,Guests"));
+                Row("SW-23", "6450", "", ",,20,Voice,,Printers,40,,50"),
+                Row("SW-24", "6450", "0", "10,Data,20,Voice,30,Printers,40,Cameras,50,Guests"));
             Assert.Equal(new[] { "SW-23.txt", "SW-24.txt" },
                 Directory.GetFiles(folder, "*.txt").Select(Path.GetFileName).OrderBy(n => n));
             string[] vlans = File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Where(l => l.StartsWith("vlan")).ToArray();
             Assert.Equal(new[] { "vlan  name  by port", "vlan 20 name Voice by port" }, vlans);
+            // An empty port count writes no access ports and the file is still finished.
+            Assert.Equal("end", File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Last());
             Assert.Contains("vlan 50 name Guests by port", File.ReadAllLines(Path.Combine(folder, "SW-24.txt")));
         }
 
@@ -79,7 +86,7 @@ namespace ConsoleConfiguratorFromCSV.Tests {
         [InlineData("7450", "interface ethernet 1/2/1")]
         [InlineData("9999", null)]
         public void WritesAccessPortsByCountAndUplinkByModel(string model, string uplink) {
-            var (folder, _) = Run(Header, Row("SW", model, 3, "10,Data,,,,,,,,"));
+            var (folder, _) = Run(Header, Row("SW", model, "3", "10,Data,,,,,,,,"));
             string[] interfaces = File.ReadAllLines(Path.Combine(folder, "SW.txt")).Where(l => l.StartsWith("interface")).ToArray();
             var expected = new[] { "interface ethernet 1/1/1", "interface ethernet 1/1/2", "interface ethernet 1/1/3" };
             Assert.Equal(uplink == null ? expected : expected.Append(uplink), interfaces);
