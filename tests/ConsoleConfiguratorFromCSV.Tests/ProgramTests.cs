@@ -74,7 +74,7 @@ namespace ConsoleConfiguratorFromCSV.Tests {
                 Directory.GetFiles(folder, "*.txt").Select(Path.GetFileName).OrderBy(n => n));
             string[] vlans = File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Where(l => l.StartsWith("vlan")).ToArray();
             Assert.Equal(new[] { "vlan  name  by port", "vlan 20 name Voice by port" }, vlans);
-            // An empty port count writes no access ports and the file is still finished.
+            // An empty port count no longer ends the run: the file is still finished.
             Assert.Equal("end", File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Last());
             Assert.Contains("vlan 50 name Guests by port", File.ReadAllLines(Path.Combine(folder, "SW-24.txt")));
         }
