@@ -72,10 +72,10 @@ namespace ConsoleConfiguratorFromCSV.Tests {
                 Row("SW-24", "6450", "0", "10,Data,20,Voice,30,Printers,40,Cameras,50,Guests"));
             Assert.Equal(new[] { "SW-23.txt", "SW-24.txt" },
                 Directory.GetFiles(folder, "*.txt").Select(Path.GetFileName).OrderBy(n => n));
-            string[] vlans = File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Where(l => l.StartsWith("vlan")).ToArray();
-            Assert.Equal(new[] { "vlan  name  by port", "vlan 20 name Voice by port" }, vlans);
-            // An empty port count no longer ends the run: the file is still finished.
-            Assert.Equal("end", File.ReadAllLines(Path.Combine(folder, "SW-23.txt")).Last());
+            string[] sw23 = File.ReadAllLines(Path.Combine(folder, "SW-23.txt"));
+            Assert.Equal(new[] { "vlan  name  by port", "vlan 20 name Voice by port" }, sw23.Where(l => l.StartsWith("vlan")));
+            // An empty port count counts as zero: the file is still finished.
+            Assert.Equal("end", sw23.Last());
             Assert.Contains("vlan 50 name Guests by port", File.ReadAllLines(Path.Combine(folder, "SW-24.txt")));
         }
 
